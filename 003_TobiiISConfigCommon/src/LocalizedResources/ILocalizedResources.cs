@@ -1,0 +1,7 @@
+namespace Tobii.ISConfig.Common.LocalizedResources
+{
+    public interface ILocalizedResources
+    {
+        string GetTranslation(string key);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Tobii.ISConfig.Common.Presentation.UserControls
+{
+    public interface IReceiveImageBasedSingleSelectionControlNotifications
+    {
+        void NotifySelectionChanged();
+    }
+}

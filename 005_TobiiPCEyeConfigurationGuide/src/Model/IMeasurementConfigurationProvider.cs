@@ -1,0 +1,7 @@
+namespace Tobii.PCEye.ConfigurationGuide.Model
+{
+    public interface IMeasurementConfigurationProvider
+    {
+        EyeTrackingMeasurementConfiguration GetConfiguration();
+    }
+}

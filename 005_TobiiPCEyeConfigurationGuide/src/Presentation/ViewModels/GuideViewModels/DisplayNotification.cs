@@ -1,0 +1,12 @@
+namespace Tobii.PCEye.ConfigurationGuide.Presentation.ViewModels.GuideViewModels
+{
+    public enum DisplayNotification
+    {
+        MissingData,
+        IncorrectData,
+        IncorrectDecimalSeparator,
+        DataSaveFailure,
+        ScreenSizeOutOfBounds,
+        DataSaveSuccess
+    }
+}

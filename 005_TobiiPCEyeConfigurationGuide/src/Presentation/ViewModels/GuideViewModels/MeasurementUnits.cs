@@ -1,0 +1,8 @@
+namespace Tobii.PCEye.ConfigurationGuide.Presentation.ViewModels.GuideViewModels
+{
+    public enum MeasurementUnits
+    {
+        Metric,
+        Imperial
+    }
+}

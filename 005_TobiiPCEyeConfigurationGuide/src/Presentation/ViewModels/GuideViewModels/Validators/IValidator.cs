@@ -1,0 +1,7 @@
+namespace Tobii.PCEye.ConfigurationGuide.Presentation.ViewModels.GuideViewModels.Validators
+{
+    public interface IValidator
+    {
+        bool Validate(string input);
+    }
+}

@@ -1,0 +1,16 @@
+using System.Windows.Controls;
+using Tobii.PCEye.ConfigurationGuide.Common;
+
+namespace Tobii.PCEye.ConfigurationGuide.Presentation.Views
+{
+    /// <summary>
+    /// Interaction logic for MonitorSelectionView.xaml
+    /// </summary>
+    public partial class MonitorSelectionView : UserControl
+    {
+        public MonitorSelectionView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,56 @@
+using System;
+using System.Globalization;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+
+namespace Tobii.Internal.BuildInfo
+{
+    internal static class VersionInfo
+    {
+        public const string Major = "2";
+        public const string Minor = "5";
+        public const string Release = "1";
+        public const string Build = "184";
+        public const string Prefix = "";
+        public const string Postfix = "";
+        public const string BuildDate = "2018-04-20";
+        public const string BuildTime = "10:36";
+        public const string RevisionNumber = "a4e8a8cc30f23a441a43dd2cd0c2125b5b071653";
+        public const string ChangeList = "a4e8a8cc30f23a441a43dd2cd0c2125b5b071653";
+        public const string Platform = "x86";
+        public const string Configuration = "Release";
+        public const string DeveloperBuildRevision = "65534";
+        public const string BuildName = "2.5.1.184";
+
+        public static string BuildNumber
+        {
+            get
+            {
+                return String.Format(CultureInfo.InvariantCulture, "{0}.{1}.{2}", Major, Minor, Release);
+            }
+        }
+
+        public static string AssemblyVersion
+        {
+            get { return BuildNumber; }
+        }
+
+        public static string FullBuildNumber
+        {
+            get
+            {
+                return String.Format(CultureInfo.InvariantCulture, "{0}.{1}", BuildNumber, Build);
+            }
+        }
+
+        public static bool IsDeveloperBuild
+        {
+            get { return Build.Equals(DeveloperBuildRevision); }
+        }
+
+        public static string Version
+        {
+            get { return BuildNumber; }
+        }
+    }
+}
