@@ -44,7 +44,7 @@ namespace Tobii.PCEye.InstallationGuide
 		//
 		public ILocalizedResources CreateResources()
 		{
-			ResourceManager = new LocalizedResourceManager(LocalizedResourceManager.ResourceSource .CompiledIn);
+			ResourceManager = new LocalizedResourceManager(LocalizedResourceManager.ResourceSource.PCEye);
 
 			ResourceManager.ApplyResources(System.Globalization.CultureInfo.CurrentCulture, Resources);
 			return ResourceManager;

@@ -3,14 +3,14 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using Ninject;
-using ZalreRia.SharedComponents.Application;
+using TobiiPeltemex.SharedComponents.Application;
 using Tobii.ISConfig.Common.LocalizedResources;
 using Tobii.ISConfig.Common.Utilities;
 using Tobii.ISConfig.Common.Utilities.TecSdk;
 using Tobii.ISConfig.Common.ViewModel;
 using Tobii.ISConfig.TecSDK.Common;
 using Tobii.PCEye.ConfigurationGuide.Model;
-using ZalreRia.SharedComponents.Logging;
+using TobiiPeltemex.SharedComponents.Logging;
 
 namespace Tobii.PCEye.ConfigurationGuide
 {
@@ -41,7 +41,7 @@ namespace Tobii.PCEye.ConfigurationGuide
 
         public ILocalizedResources CreateResources()
         {
-            ResourceManager = new LocalizedResourceManager(LocalizedResourceManager.ResourceSource.Folder);
+            ResourceManager = new LocalizedResourceManager(LocalizedResourceManager.ResourceSource.PCEye);
 
             ResourceManager.ApplyResources(System.Globalization.CultureInfo.CurrentCulture, Resources);
 

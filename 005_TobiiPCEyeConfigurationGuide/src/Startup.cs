@@ -1,6 +1,6 @@
 using System;
 using System.Threading;
-using ZalreRia.SharedComponents.Application;
+using TobiiPeltemex.SharedComponents.Application;
 
 namespace Tobii.PCEye.ConfigurationGuide
 {

@@ -6,7 +6,6 @@ using System.Windows.Input;
 using Tobii.ISConfig.Common.Commands;
 using Tobii.ISConfig.Common.Navigation.Commands;
 using Tobii.ISConfig.Common.ViewModel;
-using Tobii.ISeries.WelcomeGuide.Commands;
 using TobiiPeltemex.SharedComponents.Logging;
 
 namespace Tobii.ISConfig.Common.Navigation

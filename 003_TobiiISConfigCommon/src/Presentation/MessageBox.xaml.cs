@@ -12,7 +12,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using Tobii.ISConfig.Common.Utilities;
-using ZalreRia.SharedComponents.Logging;
+using TobiiPeltemex.SharedComponents.Logging;
 using Forms = System.Windows.Forms;
 using Interop = System.Windows.Interop;
 

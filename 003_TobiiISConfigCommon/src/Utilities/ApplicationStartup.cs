@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Threading;
 using Tobii.ISConfig.Common.LocalizedResources;
 using Tobii.ISConfig.Common.Presentation;
-using ZalreRia.SharedComponents.Logging;
+using TobiiPeltemex.SharedComponents.Logging;
 
 namespace Tobii.ISConfig.Common.Utilities
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
-using ZalreRia.SharedComponents.Logging;
+using TobiiPeltemex.SharedComponents.Logging;
 
 namespace Tobii.ISConfig.Common.Utilities
 {

@@ -6,7 +6,7 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Threading;
 using Tobii.ISConfig.Common.Utilities.Configuration;
-using ZalreRia.SharedComponents.Logging;
+using TobiiPeltemex.SharedComponents.Logging;
 
 namespace Tobii.ISConfig.Common.Utilities
 {

@@ -9,7 +9,7 @@ using System.Windows.Controls;
 using Microsoft.Win32;
 using Microsoft.Win32.SafeHandles;
 using Tobii.ISConfig.Common.Presentation;
-using ZalreRia.SharedComponents.Logging;
+using TobiiPeltemex.SharedComponents.Logging;
 
 namespace Tobii.ISConfig.Common.Utilities
 {

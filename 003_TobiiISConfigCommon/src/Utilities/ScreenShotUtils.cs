@@ -7,7 +7,7 @@ using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Tobii.ISConfig.Common.Win32;
-using ZalreRia.SharedComponents.Logging;
+using TobiiPeltemex.SharedComponents.Logging;
 using Screen = System.Windows.Forms.Screen;
 using WinInt32Rect = System.Windows.Int32Rect;
 

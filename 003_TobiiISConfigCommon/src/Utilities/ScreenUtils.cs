@@ -6,9 +6,9 @@ using Tobii.ISConfig.Common.Win32;
 
 namespace Tobii.ISConfig.Common.Utilities
 {
-    public class ScreenUtils
+    public static class ScreenUtils
     {
-        public static string GetFriendlyScreenDeviceId(FormScreen screen)
+        public static string GetFriendlyScreenDeviceId(this FormScreen screen)
         {
             var screenDeviceName = screen == null || screen.DeviceName == null
                                        ? String.Empty

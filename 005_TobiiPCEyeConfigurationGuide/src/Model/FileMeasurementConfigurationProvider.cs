@@ -3,7 +3,7 @@ using System.IO;
 using System.Runtime.Serialization;
 using System.Xml;
 using Tobii.ISConfig.Common.ViewModel;
-using TobiiDynavox.SharedComponents.Logging;
+using TobiiPeltemex.SharedComponents.Logging;
 
 namespace Tobii.PCEye.ConfigurationGuide.Model
 {

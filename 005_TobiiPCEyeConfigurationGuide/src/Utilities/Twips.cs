@@ -1,6 +1,6 @@
 using System;
 using Tobii.ISConfig.Common.Win32;
-using ZalreRia.SharedComponents.Logging;
+using TobiiPeltemex.SharedComponents.Logging;
 
 namespace Tobii.PCEye.ConfigurationGuide.Utilities
 {

@@ -15,8 +15,8 @@ namespace Tobii.ISConfig.Notifier
     using Common.Utilities;
     using Common.Win32;
     using Cx.Popup.Common.ServiceBase;
-    using ZalreRia.SharedComponents.Application;
-    using ZalreRia.SharedComponents.Logging;
+    using TobiiPeltemex.SharedComponents.Application;
+    using TobiiPeltemex.SharedComponents.Logging;
     using Application = System.Windows.Application;
     using EyeTrackerSettings = Common.Utilities.Setting.EyeTrackerSettings;
     using EyeTrackerSettingsHelper = Common.Utilities.Setting.EyeTrackerSettingsHelper;
@@ -50,7 +50,7 @@ namespace Tobii.ISConfig.Notifier
             ShutdownMode = System.Windows.ShutdownMode.OnExplicitShutdown;
 
             // Set the correct resource manager
-            ResourceManager = new LocalizedResourceManager(LocalizedResourceManager.ResourceSource.Embedded);
+            ResourceManager = new LocalizedResourceManager(LocalizedResourceManager.ResourceSource.PCEye);
             ResourceManager.ApplyResources(CurrentCulture, Resources);
 
             CreateNotifyIcon();

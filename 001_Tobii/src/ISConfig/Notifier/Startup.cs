@@ -2,7 +2,7 @@ namespace Tobii.ISConfig.Notifier
 {
     using System;
     using System.Threading;
-    using ZalreRia.SharedComponents.Application;
+    using TobiiPeltemex.SharedComponents.Application;
 
     class Startup
     {

@@ -4,7 +4,7 @@ using System.Windows.Input;
 using Tobii.TecSDK.Common;
 using Tobii.TecSDK.Common.Data;
 using Tobii.TecSDK.PlatformServices.Win32;
-using TobiiDynavox.SharedComponents.Utilities;
+using TobiiPeltemex.SharedComponents.Utilities;
 using System.Management;
 using Cursor = System.Windows.Forms.Cursor;
 

@@ -5,6 +5,7 @@ namespace Tobii.ISConfig.Common.Presentation.UserControls
     using System;
     using System.Windows;
     using System.Windows.Controls;
+    using System.Windows.Data;
     using System.Windows.Input;
     using System.Windows.Threading;
     using System.Timers;

@@ -135,4 +135,27 @@ namespace Tobii.ISConfig.Common.Utilities.TecSdk
         [PreserveSig]
         int Clone([Out]out IAssemblyName pAsmName);
     }
+
+    [StructLayout(LayoutKind.Sequential)]
+    class InstallReference
+    {
+        public int cbSize;
+        public int flags;
+        public Guid guidScheme;
+        [MarshalAs(UnmanagedType.LPWStr)]
+        public string identifier;
+        [MarshalAs(UnmanagedType.LPWStr)]
+        public string description;
+    }
+
+    [StructLayout(LayoutKind.Sequential)]
+    struct AssemblyInfo
+    {
+        public int cbAssemblyInfo;
+        public int assemblyFlags;
+        public long assemblySizeInKB;
+        [MarshalAs(UnmanagedType.LPWStr)]
+        public string currentAssemblyPath;
+        public int cchBuf;
+    }
 }

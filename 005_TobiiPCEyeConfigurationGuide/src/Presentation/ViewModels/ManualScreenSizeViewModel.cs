@@ -19,8 +19,8 @@ namespace Tobii.PCEye.ConfigurationGuide.Presentation.ViewModels
     using ISConfig.TecSDK.Common;
     using Microsoft.Win32;
     using DisplayNotification = ConfigurationGuide.Presentation.ViewModels.GuideViewModels.DisplayNotification;
-    using ZalreRia.SharedComponents.EyeTrackerDevices;
-    using ZalreRia.SharedComponents.Logging;
+    using TobiiPeltemex.SharedComponents.EyeTrackerDevices;
+    using TobiiPeltemex.SharedComponents.Logging;
 
     #endregion
 

@@ -12,7 +12,7 @@ using Tobii.TecSDK.Client;
 using Tobii.TecSDK.Client.Interaction;
 using Size = System.Windows.Size;
 using Timer = System.Timers.Timer;
-using TobiiDynavox.SharedComponents.Logging;
+using TobiiPeltemex.SharedComponents.Logging;
 using ConnectionStateChangedEventArgs = Tobii.ISConfig.TecSDK.Common.ConnectionStateChangedEventArgs;
 using EyeValidity = Tobii.TecSDK.Client.EyeValidity;
 using TetEyeValidity = Tobii.EyeTracking.TetEyeValidity;
