@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Security.Permissions;
@@ -7,6 +8,59 @@ using Tobii.ISConfig.TecSDK.Common;
 
 namespace Tobii.ISConfig.Common.Utilities.TecSdk
 {
+    /// <summary>
+    /// An eye tracking SDK that one of the proxies is built for: the SDK's assembly, looked up in
+    /// the Global Assembly Cache, and the proxy's assembly and ITecSdk class.
+    /// </summary>
+    public sealed class TecSdkPackage
+    {
+        public TecSdkPackage(string sdkAssemblyName, string proxyAssemblyName, string proxyTypeName)
+        {
+            SdkAssemblyName = sdkAssemblyName;
+            ProxyAssemblyName = proxyAssemblyName;
+            ProxyTypeName = proxyTypeName;
+        }
+
+        public string SdkAssemblyName { get; private set; }
+
+        public string ProxyAssemblyName { get; private set; }
+
+        public string ProxyTypeName { get; private set; }
+
+        public bool IsInstalled
+        {
+            get
+            {
+                try
+                {
+                    IAssemblyCache assemblyCache;
+                    if (CreateAssemblyCache(out assemblyCache, 0) != 0)
+                    {
+                        return false;
+                    }
+
+                    var assemblyInfo = new AssemblyInfo { cchBuf = 1024, currentAssemblyPath = new string('\0', 1024) };
+                    assemblyInfo.cbAssemblyInfo = Marshal.SizeOf(assemblyInfo);
+                    return assemblyCache.QueryAssemblyInfo(0, SdkAssemblyName, ref assemblyInfo) == 0;
+                }
+                catch (DllNotFoundException)
+                {
+                    // No Global Assembly Cache here, so no SDK either.
+                    return false;
+                }
+            }
+        }
+
+        public ITecSdk CreateTecSdk()
+        {
+            var proxyType = Assembly.Load(ProxyAssemblyName).GetType(ProxyTypeName, true);
+            return (ITecSdk)Activator.CreateInstance(proxyType);
+        }
+
+        [DllImport("fusion.dll")]
+        private static extern int CreateAssemblyCache(out IAssemblyCache assemblyCache, int reserved);
+    }
+
     [Flags]
     enum AssemblyCacheFlags
     {

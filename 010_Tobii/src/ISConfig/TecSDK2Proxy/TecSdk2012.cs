@@ -524,8 +524,8 @@ namespace Tobii.ISConfig.TecSDK2Proxy
 			if (calibrationCompleted != null)
 			{
 				calibrationCompleted(sender, new CalibrationCompletedEventArgs(
-					success: e.Outcome == CalibrationOperationOutcome.Success, 
-					wasAborted: e.Outcome == CalibrationOperationOutcome.Aborted));
+					succeded: e.Outcome == CalibrationOperationOutcome.Success, 
+					wasInteruptedByUser: e.Outcome == CalibrationOperationOutcome.Aborted));
 			}
 		}
 

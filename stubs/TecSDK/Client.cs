@@ -1,0 +1,169 @@
+// Stand-in for the client API of the older eye tracking SDK and for its eye tracker (see the
+// README): an in-memory tracker with only the members that the SDK proxy (008) calls. The tracker
+// is connected from Init to Close when the environment variable EYE_TRACKER_SERIAL_NUMBER holds
+// its serial number. Calibration always succeeds and marks the user profile calibrated; the
+// client settings and the user profile are kept in memory.
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using Tobii.TecSDK.Core.Calibration;
+using Tobii.TecSDK.Core.Interaction.Contracts;
+using Tobii.TecSDK.Core.Utilities;
+
+namespace Tobii.TecSDK.Client.Utilities
+{
+    public class ClientSettings
+    {
+        public bool PubliclyVisible { get; set; } = true;
+
+        public bool SupportsWindowsControl { get; set; }
+    }
+
+    public class SettingsManager
+    {
+        // The client settings live in memory only, so the live object is the saved one.
+        public void Save()
+        {
+        }
+    }
+
+    public class EyeTrackerInfo
+    {
+        public double DynamicMinDistance { get; internal set; }
+
+        public double DistanceToFarLimitOfBox { get; internal set; }
+    }
+
+    public static class TecClient
+    {
+        internal const string SerialNumberVariable = "EYE_TRACKER_SERIAL_NUMBER";
+
+        public static event EventHandler<ParameterizedEventArgs<bool>> ConnectionStateChanged;
+
+        public static bool IsInitialized { get; private set; }
+
+        public static bool IsConnectedToTracker { get; private set; }
+
+        public static string EyeTrackerSerialNumber { get; private set; } = string.Empty;
+
+        public static EyeTrackerInfo EyeTrackerInfo { get; private set; }
+
+        public static ClientSettings ClientSettings { get; private set; } = new ClientSettings();
+
+        public static SettingsManager SettingsManager { get; } = new SettingsManager();
+
+        /// <summary>The last calibration plane sent to the tracker: screen width and height, then the seven distances and angles.</summary>
+        internal static double[] CalibrationPlane { get; private set; }
+
+        public static void Init(string applicationName, string configurationId)
+        {
+            IsInitialized = true;
+            ClientSettings = new ClientSettings();
+            EyeTrackerSerialNumber = Environment.GetEnvironmentVariable(SerialNumberVariable) ?? string.Empty;
+            SetConnected(EyeTrackerSerialNumber.Length > 0);
+        }
+
+        public static void Close()
+        {
+            IsInitialized = false;
+            EyeTrackerSerialNumber = string.Empty;
+            SetConnected(false);
+        }
+
+        public static void SetCalibrationPlane(Size screenSize, double distance, double height, double angle, double mountOffsetX, double mountOffsetY, double mountOffsetZ, double mountAngle)
+        {
+            if (!IsConnectedToTracker)
+            {
+                throw new InvalidOperationException("No eye tracker is connected.");
+            }
+
+            CalibrationPlane = new[] { screenSize.Width, screenSize.Height, distance, height, angle, mountOffsetX, mountOffsetY, mountOffsetZ, mountAngle };
+        }
+
+        private static void SetConnected(bool connected)
+        {
+            EyeTrackerInfo = connected ? new EyeTrackerInfo { DynamicMinDistance = 450, DistanceToFarLimitOfBox = 800 } : null;
+            if (connected == IsConnectedToTracker)
+            {
+                return;
+            }
+
+            IsConnectedToTracker = connected;
+            var handler = ConnectionStateChanged;
+            if (handler != null)
+            {
+                handler(null, new ParameterizedEventArgs<bool>(connected));
+            }
+        }
+    }
+
+    public static class UserProfile
+    {
+        private static readonly Dictionary<Type, object> Objects = new Dictionary<Type, object>();
+
+        public static event EventHandler<ParameterizedEventArgs<Core.Utilities.Tuple<UserProfileProperties, UserProfileChangeType>>> ProfileChanged;
+
+        public static event EventHandler<ParameterizedEventArgs<UserProfileProperties>> CurrentProfileChanged;
+
+        public static UserProfileProperties Current { get; } = new UserProfileProperties();
+
+        public static T GetObject<T>() where T : new()
+        {
+            object value;
+            return Objects.TryGetValue(typeof(T), out value) ? (T)value : new T();
+        }
+
+        public static void SetObject(object value)
+        {
+            Objects[value.GetType()] = value;
+            OnProfileChanged();
+        }
+
+        internal static void OnProfileChanged()
+        {
+            var handler = ProfileChanged;
+            if (handler != null)
+            {
+                handler(null, new ParameterizedEventArgs<Core.Utilities.Tuple<UserProfileProperties, UserProfileChangeType>>(
+                    new Core.Utilities.Tuple<UserProfileProperties, UserProfileChangeType>(Current, UserProfileChangeType.Modified)));
+            }
+        }
+    }
+
+    public class CalibrationSettings
+    {
+    }
+
+    public static class Calibration
+    {
+        public static event EventHandler<CalibrationCompletedEventArgs> Completed;
+
+        public static CalibrationSettings Settings { get; } = new CalibrationSettings();
+
+        public static void Calibrate(CalibrationSettings settings)
+        {
+            var succeeded = TecClient.IsConnectedToTracker;
+            if (succeeded)
+            {
+                UserProfile.Current.HasCalibration = true;
+                UserProfile.OnProfileChanged();
+            }
+
+            var handler = Completed;
+            if (handler != null)
+            {
+                handler(null, new CalibrationCompletedEventArgs(succeeded, false));
+            }
+        }
+    }
+}
+
+namespace Tobii.TecSDK.Client.Presentation.Controls
+{
+    /// <summary>
+    /// Stand-in for the SDK's track status view: an empty control.
+    /// </summary>
+    public class TrackStatusControl : System.Windows.Controls.Control
+    {
+    }
+}
