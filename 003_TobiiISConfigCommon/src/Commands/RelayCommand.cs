@@ -6,7 +6,8 @@ namespace Tobii.ISConfig.Common.Commands
 {
     /// <summary>
     /// A command that runs a delegate, enabled while the optional can-execute delegate allows it.
-    /// CanExecuteChanged is raised on the synchronization context the command was created on.
+    /// WPF asks CanExecute again whenever it requeries its commands, and when OnCanExecuteChanged
+    /// raises CanExecuteChanged on the synchronization context the command was created on.
     /// </summary>
     public class RelayCommand : ICommand
     {
@@ -25,7 +26,21 @@ namespace Tobii.ISConfig.Common.Commands
             _canExecute = canExecute;
         }
 
-        public event EventHandler CanExecuteChanged;
+        private event EventHandler CanExecuteChangedHandlers;
+
+        public event EventHandler CanExecuteChanged
+        {
+            add
+            {
+                CanExecuteChangedHandlers += value;
+                CommandManager.RequerySuggested += value;
+            }
+            remove
+            {
+                CanExecuteChangedHandlers -= value;
+                CommandManager.RequerySuggested -= value;
+            }
+        }
 
         public bool CanExecute(object parameter)
         {
@@ -45,7 +60,7 @@ namespace Tobii.ISConfig.Common.Commands
                 return;
             }
 
-            var handler = CanExecuteChanged;
+            var handler = CanExecuteChangedHandlers;
             if (handler != null)
             {
                 handler(this, EventArgs.Empty);

@@ -44,12 +44,12 @@ namespace Tobii.PCEye.InstallationGuide.Presentation.ViewModels.GuideViewModels
 
         public bool IsMobileModeSelected
         {
-            get { return _deviceSelection.Mode == DeviceMode.EyeMobile; }
+            get { return _deviceSelection.Mode == DeviceMode.Mobile; }
         }
 
         public bool IsMobileMiniModeSelected
         {
-            get { return _deviceSelection.Mode == DeviceMode.EyeMobileMini; }
+            get { return _deviceSelection.Mode == DeviceMode.MobileMini; }
         }
 
         public bool IsPcEyeModeSelected

@@ -119,12 +119,12 @@ namespace Tobii.PCEye.InstallationGuide.Presentation.ViewModels.GuideViewModels
 
         public bool IsMobileModeSelected
         {
-            get { return _deviceSelection.Mode == DeviceMode.EyeMobile; }
+            get { return _deviceSelection.Mode == DeviceMode.Mobile; }
         }
 
         public bool IsMobileMiniModeSelected
         {
-            get { return _deviceSelection.Mode == DeviceMode.EyeMobileMini; }
+            get { return _deviceSelection.Mode == DeviceMode.MobileMini; }
         }
 
         public bool IsPcEyeModeSelected
@@ -141,8 +141,8 @@ namespace Tobii.PCEye.InstallationGuide.Presentation.ViewModels.GuideViewModels
         {
             get
             {
-                return _deviceSelection.Mode == DeviceMode.EyeMobile ||
-                    _deviceSelection.Mode == DeviceMode.EyeMobileMini;
+                return _deviceSelection.Mode == DeviceMode.Mobile ||
+                    _deviceSelection.Mode == DeviceMode.MobileMini;
             }
         }
 

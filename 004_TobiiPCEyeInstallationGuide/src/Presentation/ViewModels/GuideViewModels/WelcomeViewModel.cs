@@ -17,7 +17,7 @@ namespace Tobii.PCEye.InstallationGuide.Presentation.ViewModels.GuideViewModels
             IsValid = true;
             _deviceSelection = deviceSelection;
             _dialogService = dialogService;
-            IsValid = (_deviceSelection.Mode != DeviceMode.None);
+            IsValid = (_deviceSelection.Mode != DeviceMode.Unknown);
         }
 
         public override string Heading
@@ -136,7 +136,7 @@ namespace Tobii.PCEye.InstallationGuide.Presentation.ViewModels.GuideViewModels
             NotifyPropertyChanged(() => IsMiniModeSelected);
             NotifyPropertyChanged(() => IsMobileModeSelected);
             NotifyPropertyChanged(() => IsMobileMiniModeSelected);
-            IsValid = (mode != DeviceMode.None);
+            IsValid = (mode != DeviceMode.Unknown);
         }
     }
 }
