@@ -38,6 +38,11 @@ namespace Tobii.ISConfig.Common.Utilities.Setting
         /// <summary>
         /// The Mobile Mini device mode
         /// </summary>
-        MobileMini
+        MobileMini,
+
+        /// <summary>
+        /// The PC9 device mode
+        /// </summary>
+        PC9
     }
 }

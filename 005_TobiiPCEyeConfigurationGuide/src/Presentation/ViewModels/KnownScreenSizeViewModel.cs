@@ -89,7 +89,7 @@ namespace Tobii.PCEye.ConfigurationGuide.Presentation.ViewModels
                     monitorSettings.DistanceBetweenScreenAndTracker -= 8.8;
                     monitorSettings.DistanceBetweenScreenLowerEdgeAndTracker -= 8.8;
                 }
-                else if (eyeTrackerDeviceMode.SelectedDeviceMode != DeviceMode.NoMode)
+                else if (eyeTrackerDeviceMode.SelectedDeviceMode != DeviceMode.Unknown)
                 {
                     monitorSettings.ApplyTrackerDefaultPosition(version, eyeTrackerDeviceMode.SelectedDeviceMode, 0.0);
                 }

@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using Tobii.PCEye.ConfigurationGuide.Common;
 
 namespace Tobii.PCEye.ConfigurationGuide.Presentation.Views
 {

@@ -1,6 +1,5 @@
 using System.Windows.Automation;
 using System.Windows.Controls;
-using Tobii.PCEye.ConfigurationGuide.Common;
 using Tobii.PCEye.ConfigurationGuide.Presentation.ViewModels.GuideViewModels;
 
 namespace Tobii.PCEye.ConfigurationGuide.Presentation.Views.GuideViews
