@@ -21,32 +21,18 @@ namespace ISConfig.Tests
     /// the installers from the running program's configuration file, which these tests extend for
     /// the time of a test.
     /// </summary>
+    [Collection("Guide settings")]
     public sealed class InstallationGuideTests : IDisposable
     {
         private readonly string _id = Guid.NewGuid().ToString("N");
         private readonly List<string> _files = new List<string>();
-        private readonly Dictionary<string, byte[]> _restore = new Dictionary<string, byte[]>();
+        private readonly FileRestorer _restorer = new FileRestorer();
         private readonly RecordingDialogService _dialogs = new RecordingDialogService();
 
         public void Dispose()
         {
             _files.ForEach(File.Delete);
-            foreach (var file in _restore)
-            {
-                if (file.Value == null)
-                {
-                    File.Delete(file.Key);
-                }
-                else
-                {
-                    File.WriteAllBytes(file.Key, file.Value);
-                }
-            }
-        }
-
-        private void KeepOriginal(string file)
-        {
-            _restore[file] = File.Exists(file) ? File.ReadAllBytes(file) : null;
+            _restorer.Dispose();
         }
 
         private string AddInstaller(string name, string script)
@@ -61,7 +47,7 @@ namespace ISConfig.Tests
         private void ListInstallers(string fileElements)
         {
             var configFile = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).FilePath;
-            KeepOriginal(configFile);
+            _restorer.Keep(configFile);
             var config = File.Exists(configFile) ? XDocument.Load(configFile) : new XDocument(new XElement("configuration"));
             var sections = config.Root.Element("configSections");
             if (sections == null)
@@ -92,7 +78,7 @@ namespace ISConfig.Tests
         [Fact]
         public void TheChosenDeviceModeIsSavedOnLeavingTheWelcomePage()
         {
-            KeepOriginal(Path.Combine(SettingsPaths.GetTobiiApplicationDataFolderPath("PCEye Configuration Guide"), "PcEyeModeSettings.xml"));
+            _restorer.Keep(Path.Combine(SettingsPaths.GetTobiiApplicationDataFolderPath("PCEye Configuration Guide"), "PcEyeModeSettings.xml"));
             var welcome = new WelcomeViewModel(new KeyTranslations(), new DeviceSelection(), _dialogs);
             Assert.False(welcome.IsValid);
 
