@@ -20,6 +20,11 @@ namespace Tobii.PCEye.ConfigurationGuide.Model
             {
                 Process.Start(info);
             }
+
+            if (LogOffUser)
+            {
+                Process.Start("shutdown", "-l");
+            }
         }
     }
 }
