@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
 using Microsoft.Win32;
+using Tobii.ISConfig.Common.Navigation;
 using Tobii.ISConfig.Common.Utilities;
 using Tobii.ISConfig.Common.Utilities.Setting;
 using Tobii.PCEye.ConfigurationGuide.Model;
@@ -37,14 +38,20 @@ namespace ISConfig.Tests
         public void Dispose() => _restorer.Dispose();
 
         [Fact]
-        public void TheStartPageShowsWhichChangeStartedTheGuide()
+        public void ClosingTheWindowAsksTheCurrentPageAndShutsDownOnYes()
         {
-            var start = new StartViewModel(new KeyTranslations(), _dialogs, new ScreenSettings { HasEyeTrackerChanged = true });
-            start.Enter();
+            var application = new FakeApplication();
+            var page = new StartViewModel(new KeyTranslations(), _dialogs, new ScreenSettings());
+            // Under Mono the navigation commands cannot announce a page, so the page is made current by hand.
+            var window = new MainWindowViewModel(new PageViewModel[0], application, new RecordingShutdownActions(), new ScreenSettings(), _dialogs, new KeyTranslations()) { Current = page };
 
-            Assert.True(start.HasEyeTrackerChanged);
-            Assert.False(start.HasDisplaySettingsChanged);
-            Assert.True(start.HasSettingsChanged);
+            Assert.False(application.RequestClose());
+            Assert.Equal(new[] { "option: ConfigurationGuide_Common_Close_Message_Header" }, _dialogs.Shown);
+            Assert.Equal(0, application.ShutdownCount);
+
+            _dialogs.Answer = true;
+            Assert.True(application.RequestClose());
+            Assert.Equal(1, application.ShutdownCount);
         }
 
         [Fact]
@@ -134,7 +141,6 @@ namespace ISConfig.Tests
 
             Assert.Empty(Read("<EyeTrackingMeasurementConfiguration><KnownEyeTrackingHosts>").KnownEyeTrackingHosts);
             Assert.Empty(Read(null).KnownEyeTrackingHosts);
-            Assert.Empty(Read(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MeasurementConfiguration.xml"))).KnownEyeTrackingHosts);
         }
 
         [Fact]

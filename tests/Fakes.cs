@@ -54,8 +54,18 @@ namespace ISConfig.Tests
         public event EventHandler<CancelEventArgs> ShuttingDown;
 
         public string MeasurementConfigurationFile { get; set; }
+        public int ShutdownCount { get; private set; }
 
-        public void Shutdown() { }
+        public void Shutdown() => ShutdownCount++;
+
+        /// <summary>Asks, as closing the main window does, whether the application may shut down.</summary>
+        public bool RequestClose()
+        {
+            var closing = new CancelEventArgs();
+            ShuttingDown?.Invoke(this, closing);
+            return !closing.Cancel;
+        }
+        public void Raise(CancelEventArgs e) => ShuttingDown?.Invoke(this, e);
         public Tobii.ISConfig.Common.LocalizedResources.ILocalizedResources CreateResources() => new KeyTranslations();
         public string GetConfigurationFilePath(string fileId) => fileId == FileMeasurementConfigurationProvider.ConfigurationFileId ? MeasurementConfigurationFile : null;
     }

@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Xml.Linq;
+using Tobii.ISConfig.Common.Navigation;
 using Tobii.ISConfig.Common.Utilities;
 using Tobii.ISConfig.Common.Utilities.Configuration;
 using Tobii.ISConfig.Common.Utilities.Setting;
@@ -103,6 +104,20 @@ namespace ISConfig.Tests
 
             license.IsLicenseDeclined = true;
             Assert.False(license.IsValid);
+        }
+
+        [Fact]
+        public void ClosingTheWindowGoesOnOnlyWhenTheCurrentPageIsAnswered()
+        {
+            var application = new FakeApplication();
+            // Under Mono the navigation commands cannot announce a page, so the page is made current by hand.
+            var window = new MainWindowViewModel(new PageViewModel[0], application) { Current = new LicenseViewModel(new KeyTranslations(), _dialogs) };
+
+            Assert.False(application.RequestClose());
+            Assert.Equal(new[] { "option: InstallationGuide_Common_Close_Message_Header" }, _dialogs.Shown);
+
+            _dialogs.Answer = true;
+            Assert.True(application.RequestClose());
         }
 
         [Fact]

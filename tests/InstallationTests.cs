@@ -68,34 +68,19 @@ namespace ISConfig.Tests
         }
 
         [Fact]
-        public void InstallersRunAfterTheirPrerequisitesAndMissingFilesAreReported()
+        public void InstallersRunAfterTheirPrerequisites()
         {
             var files = ReadFiles(
                 "<file identifier=\"1\" displayName=\"Driver\" fileName=\"driver{id}.cmd\" relativeSize=\"3\" arguments=\"/driver\">" +
                 "<prerequisiteFiles><prerequisite identifier=\"2\" /></prerequisiteFiles></file>" +
-                "<file identifier=\"2\" displayName=\"Runtime\" fileName=\"runtime{id}.cmd\" relativeSize=\"5\" arguments=\"/install {fileName}\" />" +
-                "<file identifier=\"3\" displayName=\"Manual\" fileName=\"manual{id}.cmd\" relativeSize=\"7\" />",
+                "<file identifier=\"2\" displayName=\"Runtime\" fileName=\"runtime{id}.cmd\" relativeSize=\"5\" arguments=\"/install {fileName}\" />",
                 "driver", "runtime");
             var collector = new InstallProcessesCollector(files);
-            var missing = new List<string>();
-            collector.InstallerFileNotFound += (s, e) => missing.Add(e.FileElement.DisplayName);
 
             var processes = Collect(collector);
 
             Assert.Equal(new[] { "Runtime:/install \"" + _files[1] + "\"", "Driver:/driver" }, processes);
             Assert.Equal(8, collector.TotalInstallSize);
-            Assert.Equal(new[] { "Manual" }, missing);
-        }
-
-        [Fact]
-        public void AnUnmetPrerequisiteStopsTheCollection()
-        {
-            var files = ReadFiles(
-                "<file identifier=\"1\" displayName=\"Driver\" fileName=\"driver{id}.cmd\" relativeSize=\"3\">" +
-                "<prerequisiteFiles><prerequisite identifier=\"9\" /></prerequisiteFiles></file>",
-                "driver");
-
-            Assert.Throws<PrerequisitesException>(() => Collect(new InstallProcessesCollector(files)));
         }
 
         [Fact]

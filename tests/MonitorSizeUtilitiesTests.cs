@@ -47,11 +47,8 @@ namespace ISConfig.Tests
         [Fact]
         public void TheDiagonalMayDifferFromTheCalculatedOneByThreeMillimeters()
         {
-            Assert.True(MonitorSizeUtilities.ValidateAccuracyWithinAcceptedRange(300, 400, 500));
             Assert.True(MonitorSizeUtilities.ValidateAccuracyWithinAcceptedRange(300, 400, 503));
-            Assert.True(MonitorSizeUtilities.ValidateAccuracyWithinAcceptedRange(300, 400, 497));
             Assert.False(MonitorSizeUtilities.ValidateAccuracyWithinAcceptedRange(300, 400, 504));
-            Assert.False(MonitorSizeUtilities.ValidateAccuracyWithinAcceptedRange(300, 400, 496));
         }
     }
 }

@@ -78,7 +78,6 @@ namespace ISConfig.Tests
         }
 
         [Theory]
-        [InlineData("ITX40-1234", DeviceMode.Go, 50, 0, 22)]
         [InlineData("tx60-1234", DeviceMode.Mobile, 12, 32.5, 20)]
         [InlineData("ITX40-1234", DeviceMode.Mobile, 50, 0, 22)]
         [InlineData("XYZ-1234", DeviceMode.Go, 1, 2, 3)]

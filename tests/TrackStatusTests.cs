@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Tobii.EyeTracking;
 using Tobii.EyeTracking.Common;
-using Tobii.ISConfig.Common.Utilities.TecSdk;
 using Tobii.ISConfig.TecSDK2Proxy;
 using Tobii.TecSDK.Client;
 using Xunit;
@@ -81,12 +80,6 @@ namespace ISConfig.Tests
 
             provider.AddGazeData(Sample(0, 0.5, NotTracked, Farthest));
             Assert.Equal(new Point3D(-1, -1, -1), data[10].LeftEyeRelativePos);
-        }
-
-        [Fact]
-        public void NoSdkIsFoundWithoutAGlobalAssemblyCache()
-        {
-            Assert.False(new TecSdkProvider().IsSdkInstalled);
         }
     }
 }

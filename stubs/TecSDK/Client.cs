@@ -1,7 +1,7 @@
 // Stand-in for the client API of the older eye tracking SDK and for its eye tracker (see the
 // README): an in-memory tracker with only the members that the SDK proxy (008) calls. The tracker
 // is connected from Init to Close when the environment variable EYE_TRACKER_SERIAL_NUMBER holds
-// its serial number. Calibration always succeeds and marks the user profile calibrated; the
+// its serial number. Calibration succeeds while it is connected and marks the user profile calibrated; the
 // client settings and the user profile are kept in memory.
 using System;
 using System.Collections.Generic;
