@@ -1,10 +1,11 @@
 // Stand-in for the client API of the newer eye tracking SDK and for its eye tracker (see the
-// README): an in-memory tracker with only the members that the SDK proxy (010) calls. The tracker
-// is connected from Init to Close when the environment variable EYE_TRACKER_SERIAL_NUMBER holds
-// its serial number. Calibration succeeds while it is connected and marks the user profile calibrated; the
+// README): an in-memory tracker with only the members that the SDK proxy (010) calls. From Init
+// to Close the tracker server and its tracker follow the tracker file (../TrackerFile.cs).
+// Calibration succeeds while the tracker is connected and marks the user profile calibrated; the
 // client settings and the user profile are kept in memory, and handed out as copies.
 using System;
 using System.Windows;
+using EyeTrackerStandIn;
 using Tobii.TecSDK.Client.Interaction;
 
 namespace Tobii.TecSDK.Client
@@ -30,7 +31,8 @@ namespace Tobii.TecSDK.Client
 
     public static class TecClient
     {
-        internal const string SerialNumberVariable = "EYE_TRACKER_SERIAL_NUMBER";
+        private static TrackerFile _trackerFile;
+        private static bool _isServerRunning;
 
         public static event EventHandler<EventArgs> ServerIsShuttingDown;
 
@@ -39,13 +41,33 @@ namespace Tobii.TecSDK.Client
         public static void Init(string applicationName, string applicationKey)
         {
             IsInitialized = true;
-            EyeTracker.Connect(Environment.GetEnvironmentVariable(SerialNumberVariable));
+            _trackerFile = new TrackerFile(FollowTrackerFile);
+            _isServerRunning = _trackerFile.SerialNumber != null;
+            EyeTracker.Connect(_trackerFile.SerialNumber);
         }
 
         public static void Close()
         {
+            if (_trackerFile != null)
+            {
+                _trackerFile.Dispose();
+            }
+
             IsInitialized = false;
             EyeTracker.Connect(null);
+        }
+
+        // A removed file is the tracker server shutting down, which takes the tracker with it.
+        private static void FollowTrackerFile(string serialNumber)
+        {
+            var handler = ServerIsShuttingDown;
+            if (serialNumber == null && _isServerRunning && handler != null)
+            {
+                handler(null, EventArgs.Empty);
+            }
+
+            _isServerRunning = serialNumber != null;
+            EyeTracker.Connect(serialNumber);
         }
     }
 
@@ -95,14 +117,26 @@ namespace Tobii.TecSDK.Client
             CalibrationPlane = new[] { screenSize.Width, screenSize.Height, distance, height, angle, mountOffsetX, mountOffsetY, mountOffsetZ, mountAngle };
         }
 
+        // Another serial number is one tracker unplugged and another plugged in; none or null is no tracker.
         internal static void Connect(string serialNumber)
         {
-            var connected = !string.IsNullOrEmpty(serialNumber);
-            var changed = connected != IsConnected;
-            _deviceInformation = connected ? new DeviceInformation { SerialNumber = serialNumber, DynamicMinDistance = 450, DistanceToFarLimitOfBox = 800 } : null;
+            if (IsConnected && serialNumber != _deviceInformation.SerialNumber)
+            {
+                _deviceInformation = null;
+                OnConnectionStateChanged(false);
+            }
 
+            if (!IsConnected && !string.IsNullOrEmpty(serialNumber))
+            {
+                _deviceInformation = new DeviceInformation { SerialNumber = serialNumber, DynamicMinDistance = 450, DistanceToFarLimitOfBox = 800 };
+                OnConnectionStateChanged(true);
+            }
+        }
+
+        private static void OnConnectionStateChanged(bool connected)
+        {
             var handler = ConnectionStateChanged;
-            if (changed && handler != null)
+            if (handler != null)
             {
                 handler(null, new ConnectionStateChangedEventArgs(connected));
             }

@@ -1,11 +1,12 @@
 // Stand-in for the client API of the older eye tracking SDK and for its eye tracker (see the
-// README): an in-memory tracker with only the members that the SDK proxy (008) calls. The tracker
-// is connected from Init to Close when the environment variable EYE_TRACKER_SERIAL_NUMBER holds
-// its serial number. Calibration succeeds while it is connected and marks the user profile calibrated; the
-// client settings and the user profile are kept in memory.
+// README): an in-memory tracker with only the members that the SDK proxy (008) calls. From Init
+// to Close the tracker follows the tracker file (../TrackerFile.cs). Calibration succeeds while
+// it is connected and marks the user profile calibrated; the client settings and the user
+// profile are kept in memory.
 using System;
 using System.Collections.Generic;
 using System.Windows;
+using EyeTrackerStandIn;
 using Tobii.TecSDK.Core.Calibration;
 using Tobii.TecSDK.Core.Interaction.Contracts;
 using Tobii.TecSDK.Core.Utilities;
@@ -36,7 +37,7 @@ namespace Tobii.TecSDK.Client.Utilities
 
     public static class TecClient
     {
-        internal const string SerialNumberVariable = "EYE_TRACKER_SERIAL_NUMBER";
+        private static TrackerFile _trackerFile;
 
         public static event EventHandler<ParameterizedEventArgs<bool>> ConnectionStateChanged;
 
@@ -59,15 +60,19 @@ namespace Tobii.TecSDK.Client.Utilities
         {
             IsInitialized = true;
             ClientSettings = new ClientSettings();
-            EyeTrackerSerialNumber = Environment.GetEnvironmentVariable(SerialNumberVariable) ?? string.Empty;
-            SetConnected(EyeTrackerSerialNumber.Length > 0);
+            _trackerFile = new TrackerFile(Connect);
+            Connect(_trackerFile.SerialNumber);
         }
 
         public static void Close()
         {
+            if (_trackerFile != null)
+            {
+                _trackerFile.Dispose();
+            }
+
             IsInitialized = false;
-            EyeTrackerSerialNumber = string.Empty;
-            SetConnected(false);
+            Connect(null);
         }
 
         public static void SetCalibrationPlane(Size screenSize, double distance, double height, double angle, double mountOffsetX, double mountOffsetY, double mountOffsetZ, double mountAngle)
@@ -80,14 +85,25 @@ namespace Tobii.TecSDK.Client.Utilities
             CalibrationPlane = new[] { screenSize.Width, screenSize.Height, distance, height, angle, mountOffsetX, mountOffsetY, mountOffsetZ, mountAngle };
         }
 
+        // Another serial number is one tracker unplugged and another plugged in; none or null is no tracker.
+        private static void Connect(string serialNumber)
+        {
+            serialNumber = serialNumber ?? string.Empty;
+            if (IsConnectedToTracker && serialNumber != EyeTrackerSerialNumber)
+            {
+                SetConnected(false);
+            }
+
+            EyeTrackerSerialNumber = serialNumber;
+            if (!IsConnectedToTracker && serialNumber.Length > 0)
+            {
+                SetConnected(true);
+            }
+        }
+
         private static void SetConnected(bool connected)
         {
             EyeTrackerInfo = connected ? new EyeTrackerInfo { DynamicMinDistance = 450, DistanceToFarLimitOfBox = 800 } : null;
-            if (connected == IsConnectedToTracker)
-            {
-                return;
-            }
-
             IsConnectedToTracker = connected;
             var handler = ConnectionStateChanged;
             if (handler != null)
