@@ -58,7 +58,7 @@ namespace Tobii.ISConfig.Common.Utilities.Setting
 
         #region Public Methods
 
-        [DllImport("user32.dll")]
+        [DllImport("user32.dll", CharSet = CharSet.Auto)]
         static extern bool EnumDisplayDevices(string lpDevice, uint iDevNum, ref DisplayDevice lpDisplayDevice,
                                               uint dwFlags);
 
