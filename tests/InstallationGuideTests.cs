@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Xml.Linq;
+using Microsoft.Win32;
 using Tobii.ISConfig.Common.Navigation;
 using Tobii.ISConfig.Common.Utilities;
 using Tobii.ISConfig.Common.Utilities.Configuration;
@@ -161,6 +162,38 @@ namespace ISConfig.Tests
                 "error: InstallationGuide_Mounting_Installing_Error_FileIsMissing_Title",
                 "error: InstallationGuide_Mounting_Installing_Error_Incomplete_Caption"
             }, _dialogs.Shown);
+        }
+
+        [Fact]
+        public void AnInstalledPrerequisiteIsMetAndItsDependantRuns()
+        {
+            var marker = AddInstaller("driver", "touch \"$0.ran\"") + ".ran";
+            _files.Add(marker);
+            AddInstaller("runtime", "exit 1");
+            var productKey = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\" + _id;
+            using (var product = Registry.LocalMachine.CreateSubKey(productKey))
+            {
+                product.SetValue("DisplayName", "Runtime " + _id);
+                product.SetValue("DisplayVersion", "2.0");
+            }
+            try
+            {
+                ListInstallers(
+                    "<file identifier=\"1\" displayName=\"Runtime {id}\" fileName=\"runtime{id}.sh\" relativeSize=\"2\" version=\"2.0\" />" +
+                    "<file identifier=\"2\" displayName=\"Driver\" fileName=\"driver{id}.sh\" relativeSize=\"2\">" +
+                    "<prerequisiteFiles><prerequisite identifier=\"1\" /></prerequisiteFiles></file>");
+                var page = CreateInstallationPage(new InstallationRunner());
+
+                page.Enter();
+                WaitUntil(() => page.IsValid);
+
+                Assert.True(File.Exists(marker));
+                Assert.Empty(_dialogs.Shown);
+            }
+            finally
+            {
+                Registry.LocalMachine.DeleteSubKeyTree(productKey);
+            }
         }
 
         [Fact]

@@ -96,8 +96,10 @@ namespace Tobii.ISConfig.Common.Utilities
         {
             _installProcessList = new List<KeyValuePair<FileElement, Process>>();
 
+            // A prerequisite whose installer is present but skipped as already installed is met too.
             Predicate<PrerequisiteFileElement> listContainsPrereq =
-                prereq => _installProcessList.Exists(kvp => kvp.Key.Identifier == prereq.Identifier);
+                prereq => _installProcessList.Exists(kvp => kvp.Key.Identifier == prereq.Identifier)
+                    || _filesCollection.Cast<FileElement>().Any(file => file.Identifier == prereq.Identifier && File.Exists(GetInstallationPath(file)) && installProcessList.All(kvp => kvp.Key.Identifier != prereq.Identifier));
 
             do
             {
