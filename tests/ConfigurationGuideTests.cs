@@ -21,7 +21,7 @@ namespace ISConfig.Tests
     /// can implement ITecSdk (it names a WPF control), so the pages that need a tracker are tested
     /// only where they do without one.
     /// </summary>
-    [Collection("Guide settings")]
+    [Collection("Settings files and registry")]
     public sealed class ConfigurationGuideTests : IDisposable
     {
         private const string Guide = "PCEye Configuration Guide";

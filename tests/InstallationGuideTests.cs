@@ -23,7 +23,7 @@ namespace ISConfig.Tests
     /// the installers from the running program's configuration file, which these tests extend for
     /// the time of a test.
     /// </summary>
-    [Collection("Guide settings")]
+    [Collection("Settings files and registry")]
     public sealed class InstallationGuideTests : IDisposable
     {
         private readonly string _id = Guid.NewGuid().ToString("N");

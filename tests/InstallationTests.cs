@@ -11,6 +11,7 @@ using Xunit;
 
 namespace ISConfig.Tests
 {
+    [Collection("Settings files and registry")]
     public sealed class InstallationTests : IDisposable
     {
         private const string UninstallKeyName = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall";
