@@ -65,7 +65,6 @@ namespace ISConfig.Tests
             ShuttingDown?.Invoke(this, closing);
             return !closing.Cancel;
         }
-        public void Raise(CancelEventArgs e) => ShuttingDown?.Invoke(this, e);
         public Tobii.ISConfig.Common.LocalizedResources.ILocalizedResources CreateResources() => new KeyTranslations();
         public string GetConfigurationFilePath(string fileId) => fileId == FileMeasurementConfigurationProvider.ConfigurationFileId ? MeasurementConfigurationFile : null;
     }
