@@ -96,10 +96,12 @@ namespace Tobii.ISConfig.Common.Utilities
         {
             _installProcessList = new List<KeyValuePair<FileElement, Process>>();
 
-            // A prerequisite whose installer is present but skipped as already installed is met too.
+            // An installer that is present but skipped as already installed meets the prerequisites that name it.
+            var installedIdentifiers = _filesCollection.Cast<FileElement>()
+                .Where(file => File.Exists(GetInstallationPath(file)) && installProcessList.All(kvp => kvp.Key.Identifier != file.Identifier))
+                .Select(file => file.Identifier).ToList();
             Predicate<PrerequisiteFileElement> listContainsPrereq =
-                prereq => _installProcessList.Exists(kvp => kvp.Key.Identifier == prereq.Identifier)
-                    || _filesCollection.Cast<FileElement>().Any(file => file.Identifier == prereq.Identifier && File.Exists(GetInstallationPath(file)) && installProcessList.All(kvp => kvp.Key.Identifier != prereq.Identifier));
+                prereq => _installProcessList.Exists(kvp => kvp.Key.Identifier == prereq.Identifier) || installedIdentifiers.Contains(prereq.Identifier);
 
             do
             {
