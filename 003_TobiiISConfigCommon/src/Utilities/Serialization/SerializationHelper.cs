@@ -17,8 +17,8 @@ namespace Tobii.ISConfig.Common.Utilities.Serialization
             {
 
             var fSec = new FileSecurity();
-            // Add everyone with allow full access
-            var rule = new FileSystemAccessRule(GetEveryoneSid(), FileSystemRights.FullControl, AccessControlType.Allow);
+            // Let every local user read and write the shared settings, but not change their rights or owner
+            var rule = new FileSystemAccessRule(GetUsersSid(), FileSystemRights.Modify, AccessControlType.Allow);
             fSec.AddAccessRule(rule);
             // Create file first
             using (var fs = File.Create(filename, 32, FileOptions.None, fSec))
@@ -33,9 +33,9 @@ namespace Tobii.ISConfig.Common.Utilities.Serialization
             }
         }
 
-        private static string GetEveryoneSid()
+        private static string GetUsersSid()
         {
-            return (new SecurityIdentifier(WellKnownSidType.WorldSid, null).Translate(typeof(NTAccount)) as NTAccount).ToString();
+            return (new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null).Translate(typeof(NTAccount)) as NTAccount).ToString();
         }
 
         public static void Serialize(object item, Stream stream)
