@@ -145,8 +145,44 @@ namespace ISConfig.Tests
         }
 
         [Fact]
+        public void AnInstallerWaitsForTheProcessItNeedsClosedAndCancellingStopsTheRest()
+        {
+            var holder = Path.Combine(Path.GetDirectoryName(typeof(InstallationRunner).Assembly.Location), "hold" + _id);
+            _files.Add(holder);
+            File.Copy("/bin/sleep", holder);
+            var first = AddInstaller("runtime", "sleep 3; touch \"$0.ran\"") + ".ran";
+            var second = AddInstaller("driver", "touch \"$0.ran\"") + ".ran";
+            _files.AddRange(new[] { first, second });
+            ListInstallers(
+                "<file identifier=\"1\" displayName=\"Runtime\" fileName=\"runtime{id}.sh\" relativeSize=\"2\" requireClosedProcess=\"hold{id}\" />" +
+                "<file identifier=\"2\" displayName=\"Driver\" fileName=\"driver{id}.sh\" relativeSize=\"2\" />");
+            var runner = new InstallationRunner();
+            var page = CreateInstallationPage(runner);
+            var started = new ManualResetEventSlim();
+            runner.InstallProcessStarted += (s, e) => started.Set();
+            Process.Start(holder, "3");
+
+            page.Enter();
+            Assert.True(started.Wait(TimeSpan.FromSeconds(30)));
+            // The runner looks for the process once a second until it has gone.
+            Assert.InRange(_dialogs.Shown.Count, 1, 3);
+            Assert.All(_dialogs.Shown, shown => Assert.Equal("warning: InstallationGuide_Mounting_Installing_WaitingUntilProcessClosed_Caption", shown));
+
+            runner.CancelInstallationProcess();
+            Thread.Sleep(4000);
+            Assert.False(File.Exists(first));
+            Assert.False(File.Exists(second));
+            Assert.False(page.IsInstalling);
+        }
+
+        [Fact]
         public void AMissingInstallerAndAnUnmetPrerequisiteAreReported()
         {
+            var nothingListed = CreateInstallationPage(new InstallationRunner());
+            nothingListed.Enter();
+            WaitUntil(() => nothingListed.IsValid);
+            Assert.Empty(_dialogs.Shown);
+
             AddInstaller("driver", "exit 0");
             ListInstallers(
                 "<file identifier=\"1\" displayName=\"Runtime\" fileName=\"missing{id}.sh\" relativeSize=\"2\" />" +

@@ -93,13 +93,13 @@ namespace Tobii.ISConfig.Common.Utilities
             Log.Info("Cancelling install");
             try
             {
+                _isCancellationPending = true;
+                IsInstalling = false;
+                InvokeEventHandler(InstallCancelled, this, new InstallEventArgs(IsInstalling));
                 if (_currentInstallProcess != null && !_currentInstallProcess.HasExited)
                 {
                     _currentInstallProcess.Kill();
                 }
-                _isCancellationPending = true;
-                IsInstalling = false;
-                InvokeEventHandler(InstallCancelled, this, new InstallEventArgs(IsInstalling));
             }
             catch (Exception e)
             {
@@ -128,6 +128,11 @@ namespace Tobii.ISConfig.Common.Utilities
         {
             try
             {
+                if (!IsInstalling)
+                {
+                    return;
+                }
+
                 if (_installProcessList.Count == 0)
                 {
                     SetProgressDone();
@@ -144,6 +149,7 @@ namespace Tobii.ISConfig.Common.Utilities
                         Log.Warn("Windows installer did not become available during the timeout, closing program...");
                         InvokeEventHandler(CancelInstallationWindowsInstallerServiceBusyTimeout, this, new EventArgs());
                         CancelInstallationProcess();
+                        return;
                     }
                 }
 
@@ -155,7 +161,8 @@ namespace Tobii.ISConfig.Common.Utilities
                 {
                     Log.InfoFormat("The process {0} is running, the installation of {1} requires it to be closed before continuing", file.RequireProcessClosed, file.DisplayName);
                     InvokeEventHandler(WaitingForProcessToExit, this, new WaitingForProcessToExitEventArgs(file));
-                    StartNextProcess();
+                    // Look again in a second, on a new stack
+                    ThreadPool.QueueUserWorkItem(o => { Thread.Sleep(1000); StartNextProcess(); });
                     return;
                 }
 

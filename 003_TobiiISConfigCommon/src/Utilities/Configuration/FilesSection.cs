@@ -169,8 +169,6 @@ namespace Tobii.ISConfig.Common.Utilities.Configuration
     {
         public FilesCollection()
         {
-            var nd = (FileElement)CreateNewElement();
-            Add(nd);
         }
 
         public override ConfigurationElementCollectionType CollectionType => ConfigurationElementCollectionType.AddRemoveClearMap;
