@@ -47,8 +47,8 @@ namespace Tobii.ISConfig.Common.Utilities
 
         private static bool IsDotNetWindowsFeature()
         {
-            // Windows 7 and later is OS versions 6.1 and 6.2 and should support DISM.
-            return Environment.OSVersion.Version.Major == 6 && Environment.OSVersion.Version.Minor > 0;
+            // Windows 7 and later is OS versions 6.1 and up and should support DISM.
+            return Environment.OSVersion.Version >= new Version(6, 1);
         }
 
         private ProcessStartInfo Install()
@@ -67,11 +67,12 @@ namespace Tobii.ISConfig.Common.Utilities
         private static string GetDismPath()
         {
             var windowsPath = Environment.GetFolderPath(Environment.SpecialFolder.Windows);
-            var dismPath = Path.Combine(windowsPath, "system32", "dism.exe");
+            // A 32-bit process on a 64-bit Windows reaches the native dism only through SysNative.
+            var dismPath = Path.Combine(windowsPath, "SysNative", "dism.exe");
 
             if (!File.Exists(dismPath))
             {
-                dismPath = Path.Combine(windowsPath, "SysNative", "dism.exe");
+                dismPath = Path.Combine(windowsPath, "system32", "dism.exe");
                 if (!File.Exists(dismPath))
                 {
                     throw new FileNotFoundException("Unable to locate dism executable");
