@@ -30,7 +30,7 @@ namespace Tobii.ISConfig.Common.Presentation.UserControls
         public static readonly DependencyProperty RefreshIntervalProperty =
             DependencyProperty.Register("RefreshInterval", typeof(int), typeof(ScreenMonitorList), Propertymetadata);
 
-        private static Timer _delayTimer;
+        private Timer _delayTimer;
         
         #endregion members...
 
@@ -103,6 +103,10 @@ namespace Tobii.ISConfig.Common.Presentation.UserControls
                     }
                     break;
                 default:
+                    if (_delayTimer != null)
+                    {
+                        _delayTimer.Close();
+                    }
                     _delayTimer = new System.Timers.Timer(value);
                     _delayTimer.Elapsed += new ElapsedEventHandler(DelayTimerElapsed);
                     _delayTimer.Start();

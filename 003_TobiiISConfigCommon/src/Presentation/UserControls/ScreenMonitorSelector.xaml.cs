@@ -67,7 +67,7 @@ namespace Tobii.ISConfig.Common.Presentation.UserControls
 
         #endregion AutoSelectSingleMonitor Property
 
-        private static System.Timers.Timer _delayTimer;
+        private System.Timers.Timer _delayTimer;
         #endregion members...
 
         #region construction
@@ -221,6 +221,8 @@ namespace Tobii.ISConfig.Common.Presentation.UserControls
                         _delayTimer.Close();
                     break;
                 default:
+                    if (_delayTimer != null)
+                        _delayTimer.Close();
                     _delayTimer = new System.Timers.Timer(value);
                     _delayTimer.Elapsed += new System.Timers.ElapsedEventHandler(DelayTimerElapsed);
                     _delayTimer.Start();
