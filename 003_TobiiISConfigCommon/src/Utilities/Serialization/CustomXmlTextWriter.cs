@@ -15,21 +15,15 @@ namespace Tobii.ISConfig.Common.Utilities.Serialization
         }
 
         private bool _skipXmlns;
-        private readonly List<string> _namespaces = new List<string>();
+        private string _xmlnsPrefix;
 
         public override void WriteStartAttribute(string prefix, string localName, string ns)
         {
             if (Equals(prefix, "xmlns"))
             {
-                if (!_namespaces.Contains(localName))
-                {
-                    _namespaces.Add(localName);
-                }
-                else
-                {
-                    _skipXmlns = true;
-                    return;
-                }
+                // Written in WriteString, unless the prefix is already bound to that namespace here
+                _xmlnsPrefix = localName;
+                return;
             }
 
             base.WriteStartAttribute(prefix, localName, ns);
@@ -48,6 +42,12 @@ namespace Tobii.ISConfig.Common.Utilities.Serialization
 
         public override void WriteString(string text)
         {
+            if (_xmlnsPrefix != null)
+            {
+                _skipXmlns = LookupPrefix(text) == _xmlnsPrefix;
+                if (!_skipXmlns) base.WriteStartAttribute("xmlns", _xmlnsPrefix, null);
+                _xmlnsPrefix = null;
+            }
             if (_skipXmlns) return;
             base.WriteString(text);
         }
