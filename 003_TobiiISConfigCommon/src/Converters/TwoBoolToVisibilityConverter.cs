@@ -23,16 +23,16 @@ namespace Tobii.ISConfig.Common.Converters
 
         public object Convert(object[] value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (value[0].GetType() != typeof(bool) || value[1].GetType() != typeof(bool)) return Visibility.Collapsed;
+            if (value[0].GetType() != typeof(bool) || value[1].GetType() != typeof(bool)) return FalseVisibility;
 
             var visibilityOfFirstBool = (Visibility)(ConverterOfFirstBool.Convert(value[0], targetType, parameter, culture));
             var visibilityOfSecondBool = (Visibility)(ConverterOfSecondBool.Convert(value[1], targetType, parameter, culture));
             
             if (visibilityOfFirstBool == Visibility.Visible && visibilityOfSecondBool == Visibility.Visible)
             {
-                return Visibility.Visible;
+                return TrueVisibility;
             }
-            return Visibility.Collapsed;
+            return FalseVisibility;
         }
 
         public object[] ConvertBack(object value, Type[] targetType, object parameter, CultureInfo culture)

@@ -30,7 +30,7 @@ namespace Tobii.ISConfig.Common.Utilities
 
         public bool Equals(ComputerSystemInfo other)
         {
-            return this.Model.Equals(other.Model) && this.Manufacturer.Equals(other.Manufacturer);
+            return string.Equals(this.Model, other.Model) && string.Equals(this.Manufacturer, other.Manufacturer);
         }
 
         private static string GetManagementInfo(string key)
@@ -38,8 +38,11 @@ namespace Tobii.ISConfig.Common.Utilities
             try
             {
                 // A little ugly but less messy than writing it with a while loop
-                var cs = new ManagementClass("Win32_ComputerSystem");
-                return cs.GetInstances().OfType<ManagementBaseObject>().Select(o => o[key].ToString()).FirstOrDefault();
+                using (var cs = new ManagementClass("Win32_ComputerSystem"))
+                using (var instances = cs.GetInstances())
+                {
+                    return instances.OfType<ManagementBaseObject>().Select(o => o[key]?.ToString()).FirstOrDefault();
+                }
             }
             catch (ManagementException)
             {

@@ -98,8 +98,10 @@ namespace Tobii.ISConfig.Common.Utilities
                     {
                         g.CopyFromScreen(screen.Bounds.X, screen.Bounds.Y, 0, 0,
                                          screen.Bounds.Size, CopyPixelOperation.SourceCopy);
-                        captureSource = Imaging.CreateBitmapSourceFromHBitmap(tempBitmap.GetHbitmap(), IntPtr.Zero, WinInt32Rect.Empty,
+                        var hBitmap = tempBitmap.GetHbitmap();
+                        captureSource = Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, WinInt32Rect.Empty,
                                                                                BitmapSizeOptions.FromEmptyOptions());
+                        Gdi32.DeleteObject(hBitmap);
                     }
                 }
                 finally

@@ -19,6 +19,9 @@ namespace Tobii.ISConfig.Common.Win32
         [DllImport("gdi32.dll")]
         public static extern int GetDeviceCaps(IntPtr hdc, DeviceCap index);
 
+        [DllImport("gdi32.dll")]
+        public static extern bool DeleteObject(IntPtr hObject);
+
         public static int HorizontalPixelPerInch()
         {
             return GetScreenDeviceCaps(DeviceCap.LogicalPixelsX);

@@ -10,13 +10,13 @@ namespace Tobii.ISConfig.Common.Presentation.UserControls
 {
     public class ImageBasedSelectionItem : DependencyObject, INotifyPropertyChanged
     {
-        public static readonly DependencyProperty IsSelectedProperty = DependencyProperty.Register("IsSelected", typeof(bool), typeof(ImageBasedSelectionItem));
+        // CurrentTemplate is a computed plain property, so this callback raises its change
+        // notification whenever IsSelected changes, which lets the bound Template swap looks.
+        public static readonly DependencyProperty IsSelectedProperty = DependencyProperty.Register("IsSelected", typeof(bool), typeof(ImageBasedSelectionItem),
+            new PropertyMetadata((o, e) => ((ImageBasedSelectionItem)o).OnPropertyChanged("CurrentTemplate")));
 
         public ImageBasedSelectionItem()
         {
-            // CurrentTemplate is a computed plain property, so this hook raises its change
-            // notification whenever IsSelected changes, which lets the bound Template swap looks.
-            DependencyPropertyDescriptor.FromProperty(IsSelectedProperty, typeof(ImageBasedSelectionItem)).AddValueChanged(this, (s, e) => OnPropertyChanged("CurrentTemplate"));
         }
 
         public object Choice

@@ -23,7 +23,7 @@ namespace Tobii.ISConfig.Common.Utilities.Configuration
             }
         }
 
-        public new PrerequisiteFileElement this[string name] => (PrerequisiteFileElement)BaseGet(name);
+        public new PrerequisiteFileElement this[string name] => (PrerequisiteFileElement)BaseGet(int.Parse(name));
 
         public new string AddElementName
         {
@@ -62,7 +62,7 @@ namespace Tobii.ISConfig.Common.Utilities.Configuration
 
         public new void Remove(string name)
         {
-            BaseRemove(name);
+            BaseRemove(int.Parse(name));
         }
 
         public void Clear()

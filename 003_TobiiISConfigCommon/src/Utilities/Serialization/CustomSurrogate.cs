@@ -59,7 +59,7 @@ namespace Tobii.ISConfig.Common.Utilities.Serialization
             if (typeName.Equals(typeof(SizeSurrogated).Name))
                 return typeof(System.Windows.Size);
             if (typeName.Equals(typeof(DrawingSizeSurrogated).Name))
-                return typeof(System.Windows.Size);
+                return typeof(System.Drawing.Size);
 
             return null;
         }

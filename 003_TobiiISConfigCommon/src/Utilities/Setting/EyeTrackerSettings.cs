@@ -33,7 +33,7 @@ namespace Tobii.ISConfig.Common.Utilities.Setting
 
         public bool Equals(EyeTrackerSettings other)
         {
-            return _eyeTrackerSerial == other._eyeTrackerSerial;
+            return other != null && _eyeTrackerSerial == other._eyeTrackerSerial;
         }
 
         #endregion

@@ -148,11 +148,12 @@ namespace Tobii.ISConfig.Common.Utilities.Setting
             Justification = "These are filled before being used. If they fail parsing, they are set to default values at class init.")]
         public bool Equals(MonitorMeasurementSettings other)
         {
-            return 
+            return other != null &&
                    PhysicalMonitorWidthInMillimeters.Equals(other.PhysicalMonitorWidthInMillimeters) &&
                    PhysicalMonitorHeightInMillimeters.Equals(other.PhysicalMonitorHeightInMillimeters) &&
                    DoubleCompare(DistanceBetweenScreenAndTracker, other.DistanceBetweenScreenAndTracker) &&
                    DoubleCompare(DistanceBetweenScreenLowerEdgeAndTracker, other.DistanceBetweenScreenLowerEdgeAndTracker) &&
+                   DoubleCompare(AngleTrackerStand, other.AngleTrackerStand) &&
                    DoubleCompare(OffsetMountX, other.OffsetMountX) &&
                    DoubleCompare(OffsetMountY, other.OffsetMountY) &&
                    DoubleCompare(OffsetMountZ, other.OffsetMountZ) &&

@@ -147,6 +147,7 @@ namespace Tobii.ISConfig.Common.Utilities.Setting
             IntPtr hdc = User32.GetDC(IntPtr.Zero);
             int height = Gdi32.GetDeviceCaps(hdc, Gdi32.DeviceCap.HorizontalSizeInMillimeters);
             int width = Gdi32.GetDeviceCaps(hdc, Gdi32.DeviceCap.VerticalSizeInMillimeters);
+            User32.ReleaseDC(IntPtr.Zero, hdc);
             return (height + "/" + width);
         }
 
