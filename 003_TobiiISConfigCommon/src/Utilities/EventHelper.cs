@@ -49,7 +49,18 @@ namespace Tobii.ISConfig.Common.Utilities
         return;
       var subscribers = del.GetInvocationList();
       var asd = new AsyncFireDelegate(InvokeDelegate);
-      AsyncCallback callbackWhenAllIsFinished = ar => ar.AsyncWaitHandle.Close();
+      AsyncCallback callbackWhenAllIsFinished = ar =>
+      {
+        try
+        {
+          asd.EndInvoke(ar);
+        }
+        catch (Exception ex)
+        {
+          Log.ErrorFormat(ex, "EventHelper subscriber throw, sender={0}, args={1}", sender, e);
+        }
+        ar.AsyncWaitHandle.Close();
+      };
       foreach (var subscriber in subscribers)
       {
         asd.BeginInvoke(subscriber, sender, e, callbackWhenAllIsFinished, null);
