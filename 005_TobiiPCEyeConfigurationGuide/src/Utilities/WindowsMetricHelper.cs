@@ -608,18 +608,18 @@ namespace Tobii.PCEye.ConfigurationGuide.Utilities
 
         public static WindowsMetricSettings GetCurrentSettings()
         {
-            return new WindowsMetricSettings(IconVerticalSpacing, IconHorizontalSpacing, MenuHeight, MenuWidth, ScrollHeight, ScrollWidth, CaptionHeight, CaptionWidth, SmCaptionHeight, SmCaptionWidth, AutoHideTrayIcons);
+            return new WindowsMetricSettings(IconHorizontalSpacing, IconVerticalSpacing, MenuHeight, MenuWidth, ScrollHeight, ScrollWidth, CaptionHeight, CaptionWidth, SmCaptionHeight, SmCaptionWidth, AutoHideTrayIcons);
         }
 
         public static WindowsMetricSettings GetRecommendedSettings()
         {
-            return new WindowsMetricSettings(RecommendedIconVerticalSpacing, RecommendedIconHorizontalSpacing, RecommendedMenuHeight, RecommendedMenuWidth, RecommendedScrollHeight,
+            return new WindowsMetricSettings(RecommendedIconHorizontalSpacing, RecommendedIconVerticalSpacing, RecommendedMenuHeight, RecommendedMenuWidth, RecommendedScrollHeight,
                 RecommendedScrollWidth, RecommendedCaptionHeight, RecommendedCaptionWidth, RecommendedSmCaptionHeight, RecommendedSmCaptionWidht, RecommendedAutoHideTrayIcons);
         }
 
         public static WindowsMetricSettings GetInitialSettings()
         {
-            return new WindowsMetricSettings(InitialIconVerticalSpacing, InitialIconHorizontalSpacing, InitialMenuHeight, InitialMenuWidth, InitialScrollHeight,
+            return new WindowsMetricSettings(InitialIconHorizontalSpacing, InitialIconVerticalSpacing, InitialMenuHeight, InitialMenuWidth, InitialScrollHeight,
                 InitialScrollWidth, InitialCaptionHeight, InitialCaptionWidth, InitialSmCaptionHeight, InitialSmCaptionWidth, InitialAutoHideTrayIcons);
         }
 
