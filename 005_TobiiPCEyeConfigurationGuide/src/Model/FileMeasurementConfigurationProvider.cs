@@ -33,8 +33,10 @@ namespace Tobii.PCEye.ConfigurationGuide.Model
                 var configFilePath = _application.GetConfigurationFilePath(ConfigurationFileId);
 
                 var deserializer = new DataContractSerializer(typeof(EyeTrackingMeasurementConfiguration));
-                var reader = new XmlTextReader(configFilePath) { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null };
-                return (EyeTrackingMeasurementConfiguration) deserializer.ReadObject(reader);
+                using (var reader = new XmlTextReader(configFilePath) { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null })
+                {
+                    return (EyeTrackingMeasurementConfiguration) deserializer.ReadObject(reader);
+                }
             }
             catch (FileNotFoundException fnfe)
             {

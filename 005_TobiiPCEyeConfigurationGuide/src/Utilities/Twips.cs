@@ -136,7 +136,7 @@ namespace Tobii.PCEye.ConfigurationGuide.Utilities
 
             if (!(obj is Twips))
             {
-                throw new ArgumentException("The 'obj' argument is not a Twips struct.");
+                return false;
             }
 
             return Equals((Twips)obj);

@@ -243,7 +243,7 @@ namespace Tobii.PCEye.ConfigurationGuide.Presentation.ViewModels
                 return;
             }
             if (ValidateRule(() => !measure.Contains(","), DisplayNotification.IncorrectDecimalSeparator, notifications, otherNotifications)
-                || ValidateRule(() =>
+                | ValidateRule(() =>
                                 string.IsNullOrWhiteSpace(measure) || MonitorSizeUtilities.ValidateStringAsMeasure(measure), DisplayNotification.MissingData, notifications, otherNotifications))
             {
                 _validationErrors = CreateValidationErrors();

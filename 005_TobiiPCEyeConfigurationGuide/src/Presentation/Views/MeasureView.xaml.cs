@@ -38,9 +38,9 @@ namespace Tobii.PCEye.ConfigurationGuide.Presentation.Views
             {
                 e.Handled = true;
 
-                int currentCaretIndex = inputBox.CaretIndex;
+                int currentCaretIndex = inputBox.SelectionStart;
 
-                inputBox.Text = inputBox.Text.Insert(currentCaretIndex, ".");
+                inputBox.Text = inputBox.Text.Remove(currentCaretIndex, inputBox.SelectionLength).Insert(currentCaretIndex, ".");
 
                 inputBox.SelectionStart = currentCaretIndex + 1;
 
