@@ -152,7 +152,10 @@ namespace Tobii.ISConfig.TecSDK2Proxy
 			{
 				try
 				{
-					return EyeTracker.DeviceInformation.SerialNumber;
+					if (EyeTracker.DeviceInformation != null)
+					{
+						return EyeTracker.DeviceInformation.SerialNumber;
+					}
 				}
                 catch (InvalidOperationException exception)
 				{
@@ -512,8 +515,12 @@ namespace Tobii.ISConfig.TecSDK2Proxy
 
 				if (_trackStatusControl != null)
 				{
-					_trackStatusControl.MinDistance = _currentMinDistance * 10.0;
-					_trackStatusControl.MaxDistance = _currentMaxDistance * 10.0;
+					// Called from the timer's and the SDK's threads too; the control takes its values on its own thread.
+					_trackStatusControl.Dispatcher.BeginInvoke(new Action(() =>
+					{
+						_trackStatusControl.MinDistance = _currentMinDistance * 10.0;
+						_trackStatusControl.MaxDistance = _currentMaxDistance * 10.0;
+					}));
 				}
 			}
 		}
