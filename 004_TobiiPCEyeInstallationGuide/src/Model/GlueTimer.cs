@@ -24,6 +24,7 @@ namespace Tobii.PCEye.InstallationGuide.Model
                 throw new InvalidOperationException("Timer is already running");
             }
             _isStopping = false;
+            IsStarted = true;
             _timerTask = new Task(() =>
                                       {
                                           TimerTicker(TimeLeft);
@@ -34,9 +35,10 @@ namespace Tobii.PCEye.InstallationGuide.Model
         public void Paus()
         {
             _isStopping = true;
-            if(_timerTask != null)
+            var timerTask = _timerTask;
+            if(timerTask != null)
             {
-                _timerTask.Wait();
+                timerTask.Wait();
             }
         }
 

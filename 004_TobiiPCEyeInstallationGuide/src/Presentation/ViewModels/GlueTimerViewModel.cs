@@ -44,7 +44,7 @@ namespace Tobii.PCEye.InstallationGuide.Presentation.ViewModels
             get { return _isTimerEnded; }
             set
             {
-                if (_isTimerEnded)
+                if (value == _isTimerEnded)
                 {
                     return;
                 }
