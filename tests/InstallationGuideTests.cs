@@ -37,9 +37,12 @@ namespace ISConfig.Tests
             _restorer.Dispose();
         }
 
+        /// <summary>The folder that the runner looks for installers in.</summary>
+        private static string InstallerFolder => Path.GetDirectoryName(typeof(InstallationRunner).Assembly.Location);
+
         private string AddInstaller(string name, string script)
         {
-            var path = Path.Combine(Path.GetDirectoryName(typeof(InstallationRunner).Assembly.Location), name + _id + ".sh");
+            var path = Path.Combine(InstallerFolder, name + _id + ".sh");
             _files.Add(path);
             File.WriteAllText(path, "#!/bin/sh\n" + script + "\n");
             Process.Start("chmod", "+x " + path).WaitForExit();
@@ -147,7 +150,7 @@ namespace ISConfig.Tests
         [Fact]
         public void AnInstallerWaitsForTheProcessItNeedsClosedAndCancellingStopsTheRest()
         {
-            var holder = Path.Combine(Path.GetDirectoryName(typeof(InstallationRunner).Assembly.Location), "hold" + _id);
+            var holder = Path.Combine(InstallerFolder, "hold" + _id);
             _files.Add(holder);
             File.Copy("/bin/sleep", holder);
             var first = AddInstaller("runtime", "sleep 3; touch \"$0.ran\"") + ".ran";
