@@ -191,16 +191,21 @@ namespace ISConfig.Tests
                 "<file identifier=\"1\" displayName=\"Runtime\" fileName=\"missing{id}.sh\" relativeSize=\"2\" />" +
                 "<file identifier=\"2\" displayName=\"Driver\" fileName=\"driver{id}.sh\" relativeSize=\"2\">" +
                 "<prerequisiteFiles><prerequisite identifier=\"1\" /></prerequisiteFiles></file>");
-            var page = CreateInstallationPage(new InstallationRunner());
+            var runner = new InstallationRunner();
+            var page = CreateInstallationPage(runner);
+            var cancelled = new ManualResetEventSlim();
+            runner.InstallCancelled += (s, e) => cancelled.Set();
 
             page.Enter();
-            WaitUntil(() => page.IsValid);
+            Assert.True(cancelled.Wait(TimeSpan.FromSeconds(30)));
 
             Assert.Equal(new[]
             {
                 "error: InstallationGuide_Mounting_Installing_Error_FileIsMissing_Title",
                 "error: InstallationGuide_Mounting_Installing_Error_Incomplete_Caption"
             }, _dialogs.Shown);
+            Assert.False(page.IsValid);
+            Assert.False(page.IsInstalling);
         }
 
         [Fact]

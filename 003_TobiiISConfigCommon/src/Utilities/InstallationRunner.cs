@@ -79,6 +79,8 @@ namespace Tobii.ISConfig.Common.Utilities
             catch (PrerequisitesException)
             {
                 InvokeEventHandler(InstallationIncomplete, this, EventArgs.Empty);
+                CancelInstallationProcess();
+                return;
             }
             finally
             {
