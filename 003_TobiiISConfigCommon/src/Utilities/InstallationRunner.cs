@@ -258,6 +258,8 @@ namespace Tobii.ISConfig.Common.Utilities
             {
                 // 3010 means reboot required
                 IsRebootRequired |= process.ExitCode == 3010;
+                _currentInstallProcess = null;
+                process.Dispose();
             }
 
             // Invoke in background
