@@ -1,4 +1,5 @@
 using System.Threading;
+using Tobii.ISConfig.Common.Utilities.SingleInstanceApplication;
 using TobiiPeltemex.SharedComponents.Application;
 
 namespace Tobii.PCEye.InstallationGuide
@@ -10,7 +11,7 @@ namespace Tobii.PCEye.InstallationGuide
 		{
 			Thread.CurrentThread.Name = "PCEyeInstallationGuide_STAThread";
 
-			new App().RunAsSingleInstance("7167D5FF-A80A-4BB9-83C2-FD24FA20F9AF", args);
+			new App().RunAsSingleInstance(UniqueId.InstallationGuide, args);
 		}
 	}
 }

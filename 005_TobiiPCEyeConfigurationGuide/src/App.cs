@@ -57,7 +57,7 @@ namespace Tobii.PCEye.ConfigurationGuide
 
         protected override void Initialize()
         {
-            Log.Configure("PCEye Configuration Guide");
+            Log.Configure(NameHelper.EventSource.ConfigurationGuide);
 
             Log.Info("Logging configured");
 
@@ -65,7 +65,7 @@ namespace Tobii.PCEye.ConfigurationGuide
 
             var tecSdk = Kernel.Get<ITecSdkProvider>().TecSdk;
 
-            if (!tecSdk.Init("PCEyeConfigurationGuide.exe"))
+            if (!tecSdk.Init(NameHelper.TecClientName.ConfigurationGuide))
             {
                 Log.Error("Failed to initialize TecClient.");
                 return;

@@ -1,5 +1,6 @@
 using System;
 using System.Threading;
+using Tobii.ISConfig.Common.Utilities.SingleInstanceApplication;
 using TobiiPeltemex.SharedComponents.Application;
 
 namespace Tobii.PCEye.ConfigurationGuide
@@ -11,7 +12,7 @@ namespace Tobii.PCEye.ConfigurationGuide
         {
             System.Threading.Thread.CurrentThread.Name = "Tobii_PCEye_ConfigurationGuide_STAThread";
 
-            new App().RunAsSingleInstance("21E75FA3-A721-429D-BDAA-610D4AED6BE6", args);
+            new App().RunAsSingleInstance(UniqueId.ConfigurationGuide, args);
         }
     }
 }

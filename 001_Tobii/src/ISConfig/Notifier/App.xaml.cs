@@ -36,7 +36,7 @@ namespace Tobii.ISConfig.Notifier
 
         protected override void Initialize()
         {
-            Log.Configure("Tobii Notifier");
+            Log.Configure(NameHelper.EventSource.Notifier);
             Log.Info("Logging configured");
 
             if (TecSdk is TecSdkDummy)
@@ -210,7 +210,7 @@ namespace Tobii.ISConfig.Notifier
             {
                 var tecSdk = TecSdkHelper.LoadSdk();
 
-                if (!tecSdk.Init("Notifier.exe"))
+                if (!tecSdk.Init(NameHelper.TecClientName.Notifier))
                 {
                     Log.Error("Failed to initialize TecClient.");
                 }
@@ -291,8 +291,8 @@ namespace Tobii.ISConfig.Notifier
                         try
                         {
                             EyeTrackerSettingsHelper.SaveSettings(new EyeTrackerSettings(serialNumber), 
-                                                                  "PCEye Configuration Guide",
-                                                                  "EyeTrackerSettings.xml");
+                                                                  NameHelper.ConfigurationGuideSettingsFolderName,
+                                                                  NameHelper.Files.EyeTrackerSettingsFileName);
                         }
                         catch (Exception e)
                         {
@@ -351,8 +351,8 @@ namespace Tobii.ISConfig.Notifier
 
         private static void ResaveRegistrationSettingsIfNeeded()
         {
-            var registrationSettings = RegistrationSettingsHelper.TryGetSettings("PCEye Configuration Guide",
-                                                                    "RegistrationSettings.xml",
+            var registrationSettings = RegistrationSettingsHelper.TryGetSettings(NameHelper.ConfigurationGuideSettingsFolderName,
+                                                                    NameHelper.Files.RegistrationSettingsFileName,
                                                                     new RegistrationSettings());
 
             if (!registrationSettings.SettingsAreUpdatedOnVipServer)
@@ -393,8 +393,8 @@ namespace Tobii.ISConfig.Notifier
                         registrationSettings.SettingsAreUpdatedOnVipServer = true;
 
                         RegistrationSettingsHelper.SaveSettings(registrationSettings,
-                                                    "PCEye Configuration Guide",
-                                                    "RegistrationSettings.xml");
+                                                    NameHelper.ConfigurationGuideSettingsFolderName,
+                                                    NameHelper.Files.RegistrationSettingsFileName);
                     }                    
                 }
                 catch (Exception e)
@@ -473,13 +473,13 @@ namespace Tobii.ISConfig.Notifier
                 var currentSettings = new EyeTrackerSettings(serialNumber);
                 try
                 {
-                    savedSettings = EyeTrackerSettingsHelper.GetSettings("PCEye Configuration Guide", "EyeTrackerSettings.xml");
+                    savedSettings = EyeTrackerSettingsHelper.GetSettings(NameHelper.ConfigurationGuideSettingsFolderName, NameHelper.Files.EyeTrackerSettingsFileName);
                 }
                 catch (System.Runtime.Serialization.SerializationException serEx)
                 {
                     savedSettings = null;
                     Log.Warn("SerializationException while getting settings file. Attempting to repair corrupt setting file...", serEx);
-                    EyeTrackerSettingsHelper.SaveSettings(currentSettings, "PCEye Configuration Guide", "EyeTrackerSettings.xml");
+                    EyeTrackerSettingsHelper.SaveSettings(currentSettings, NameHelper.ConfigurationGuideSettingsFolderName, NameHelper.Files.EyeTrackerSettingsFileName);
                 }
                 catch (Exception ex)
                 {

@@ -77,7 +77,7 @@ namespace Tobii.ISConfig.Common.Utilities.Setting
         {
             get
             {
-                return TryGetSettings("PCEye Configuration Guide", "SystemSetupSettings.xml",
+                return TryGetSettings(NameHelper.ConfigurationGuideSettingsFolderName, NameHelper.Files.SystemSetupSettingsFileName,
                                       new SystemSetupSettings());
             }
         }
@@ -159,7 +159,7 @@ namespace Tobii.ISConfig.Common.Utilities.Setting
         {
             var settings = CurrentSettings;
             settings.SetSetup(setup);
-            SaveSettings(settings, "PCEye Configuration Guide", "SystemSetupSettings.xml");
+            SaveSettings(settings, NameHelper.ConfigurationGuideSettingsFolderName, NameHelper.Files.SystemSetupSettingsFileName);
         }
 
         public static void SetCalibrationPlane(ITecSdk tecSdk, MonitorMeasurementSettings settings)

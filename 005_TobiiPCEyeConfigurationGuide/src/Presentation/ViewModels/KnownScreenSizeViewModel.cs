@@ -81,7 +81,7 @@ namespace Tobii.PCEye.ConfigurationGuide.Presentation.ViewModels
             try
             {
                 var monitorSettings = _measurementConfiguration.GetMonitorMeasurement(ComputerSystemInfo.GetHostComputerSystemInfo());
-                var eyeTrackerDeviceMode = PcEyeModeSettingsHelper.GetSettings("PCEye Configuration Guide", "PcEyeModeSettings.xml");
+                var eyeTrackerDeviceMode = PcEyeModeSettingsHelper.GetSettings(NameHelper.ConfigurationGuideSettingsFolderName, NameHelper.Files.PcEyeModeSettingsFileName);
                 var version = EyeTrackerDeviceHelper.GetEyeTrackerIntegratedSystemVersion(TecSdk.EyeTrackerSerialNumber);
                 
                 if (eyeTrackerDeviceMode.SelectedDeviceMode == DeviceMode.PC9)

@@ -451,7 +451,7 @@ namespace Tobii.PCEye.ConfigurationGuide.Presentation.ViewModels
             {
                 var monitorSettings = SystemSetupSettingsHelper.GetCurrentSetup().MeasurementSettings;
 
-                var mode = PcEyeModeSettingsHelper.GetSettings("PCEye Configuration Guide", "PcEyeModeSettings.xml");
+                var mode = PcEyeModeSettingsHelper.GetSettings(NameHelper.ConfigurationGuideSettingsFolderName, NameHelper.Files.PcEyeModeSettingsFileName);
 
                 var systemVersion = EyeTrackerDeviceHelper.GetEyeTrackerIntegratedSystemVersion(TecSdk.EyeTrackerSerialNumber);
                 

@@ -1,6 +1,7 @@
 using Tobii.ISConfig.Common.LocalizedResources;
 using Tobii.ISConfig.Common.Navigation;
 using Tobii.ISConfig.Common.Services;
+using Tobii.ISConfig.Common.Utilities;
 using Tobii.ISConfig.Common.Utilities.Setting;
 using Tobii.PCEye.InstallationGuide.Model;
 
@@ -120,7 +121,7 @@ namespace Tobii.PCEye.InstallationGuide.Presentation.ViewModels.GuideViewModels
 
         protected override void LeaveOverride(bool exit)
         {
-            PcEyeModeSettingsHelper.SaveSettings(new PcEyeModeSettings(_deviceSelection.Mode), "PCEye Configuration Guide", "PcEyeModeSettings.xml");
+            PcEyeModeSettingsHelper.SaveSettings(new PcEyeModeSettings(_deviceSelection.Mode), NameHelper.ConfigurationGuideSettingsFolderName, NameHelper.Files.PcEyeModeSettingsFileName);
         }
 
         public override bool RequestCancel()

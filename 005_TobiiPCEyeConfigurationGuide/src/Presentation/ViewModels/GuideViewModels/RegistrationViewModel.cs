@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Windows;
 using Tobii.ISConfig.Common.LocalizedResources;
 using Tobii.ISConfig.Common.Services;
+using Tobii.ISConfig.Common.Utilities;
 using Tobii.ISConfig.Common.Utilities.TecSdk;
 using Tobii.ISConfig.Common.Utilities.Setting;
 using Tobii.PCEye.ConfigurationGuide.Presentation.ViewModels.GuideViewModels.Validators;
@@ -255,7 +256,7 @@ namespace Tobii.PCEye.ConfigurationGuide.Presentation.ViewModels.GuideViewModels
 
         private void LoadSettings()
         {
-            _registrationSettings = RegistrationSettingsHelper.TryGetSettings("PCEye Configuration Guide", "RegistrationSettings.xml", new RegistrationSettings());
+            _registrationSettings = RegistrationSettingsHelper.TryGetSettings(NameHelper.ConfigurationGuideSettingsFolderName, NameHelper.Files.RegistrationSettingsFileName, new RegistrationSettings());
             UpdatePropertiesFromSettings(_registrationSettings);
         }
 
@@ -277,7 +278,7 @@ namespace Tobii.PCEye.ConfigurationGuide.Presentation.ViewModels.GuideViewModels
             var registrationSettings = CreateSettings();
             if (registrationSettings.Equals(_registrationSettings)) { return; }
             registrationSettings.SettingsAreUpdatedOnVipServer = false;
-            RegistrationSettingsHelper.SaveSettings(registrationSettings, "PCEye Configuration Guide", "RegistrationSettings.xml");
+            RegistrationSettingsHelper.SaveSettings(registrationSettings, NameHelper.ConfigurationGuideSettingsFolderName, NameHelper.Files.RegistrationSettingsFileName);
             _registrationSettings = registrationSettings;
         }
 
