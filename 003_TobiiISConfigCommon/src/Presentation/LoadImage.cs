@@ -39,8 +39,7 @@ namespace Tobii.ISConfig.Common.Presentation
         {
             // The URI combines the fixed assembly name with the Presentation/Themes/Images folder,
             // so every name passed in must be a file embedded there.
-            BitmapImage icon = new BitmapImage(new Uri(string.Format("pack://application:,,,/{0};component/Presentation/Themes/Images/{1}", "Tobii.ISConfig.Common", imageName)));
-            return icon;
+            return new BitmapImage(new Uri(string.Format("pack://application:,,,/{0};component/Presentation/Themes/Images/{1}", "Tobii.ISConfig.Common", imageName)));
         }
     }
 }

@@ -49,8 +49,8 @@ namespace Tobii.PCEye.ConfigurationGuide.Utilities
 
         public Twips(int pixels, Planes plane)
         {
-            int pixelPerInch = ((int)plane == (int)Planes.Horizontal ) ? Gdi32.HorizontalPixelPerInch() : Gdi32.VerticalPixelPerInch();
-            var inches = (double)pixels / (double)pixelPerInch;
+            int pixelPerInch = (plane == Planes.Horizontal) ? Gdi32.HorizontalPixelPerInch() : Gdi32.VerticalPixelPerInch();
+            var inches = (double)pixels / pixelPerInch;
             _twipsValue = (long)(inches * InchTwipsConstant);
         }
 
@@ -68,8 +68,8 @@ namespace Tobii.PCEye.ConfigurationGuide.Utilities
 
         public Twips AddPixels(int value, Planes plane)
         {
-            int pixelPerInch = ((int)plane == (int)Planes.Horizontal) ? Gdi32.HorizontalPixelPerInch() : Gdi32.VerticalPixelPerInch();
-            return AddInches((double)value / (double)pixelPerInch);
+            int pixelPerInch = (plane == Planes.Horizontal) ? Gdi32.HorizontalPixelPerInch() : Gdi32.VerticalPixelPerInch();
+            return AddInches((double)value / pixelPerInch);
         }
 
         public Twips AddIconSize()
@@ -106,7 +106,7 @@ namespace Tobii.PCEye.ConfigurationGuide.Utilities
 
         public int ToPixels(Planes plane)
         {
-            int pixelPerInch = ((int)plane == (int)Planes.Horizontal ) ? Gdi32.HorizontalPixelPerInch() : Gdi32.VerticalPixelPerInch();
+            int pixelPerInch = (plane == Planes.Horizontal) ? Gdi32.HorizontalPixelPerInch() : Gdi32.VerticalPixelPerInch();
             return (int)(ToInches() * pixelPerInch);
         }
 

@@ -118,7 +118,7 @@ namespace Tobii.ISConfig.Common.Presentation.UserControls
         private void DrawScreen()
         {
             MonitorImage = ScreenShotUtils.GetScreenShot(_screen);
-            double screenFraction = (double)_screen.Bounds.Width / (double)_screen.Bounds.Height;
+            double screenFraction = (double)_screen.Bounds.Width / _screen.Bounds.Height;
 
             double height = Height - 24;
             Width = 30 + height * screenFraction;
