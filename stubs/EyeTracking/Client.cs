@@ -1,5 +1,5 @@
 // Stand-in for the client API of the newer eye tracking SDK and for its eye tracker (see the
-// README): an in-memory tracker with only the members that the SDK proxy (010) calls. From Init
+// README): an in-memory tracker with only the members that the SDK proxy (Tobii.ISConfig.TecSDK2Proxy) calls. From Init
 // to Close the tracker server and its tracker follow the tracker file (../TrackerFile.cs).
 // Calibration succeeds while the tracker is connected and marks the user profile calibrated; the
 // client settings and the user profile are kept in memory, and handed out as copies.

@@ -1,5 +1,5 @@
 // Stand-in for the eye tracking data types of the newer eye tracking SDK (see the README): only
-// the members that the SDK proxy (010) uses.
+// the members that the SDK proxy (Tobii.ISConfig.TecSDK2Proxy) uses.
 using System;
 
 namespace Tobii.EyeTracking

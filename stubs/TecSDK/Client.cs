@@ -1,5 +1,5 @@
 // Stand-in for the client API of the older eye tracking SDK and for its eye tracker (see the
-// README): an in-memory tracker with only the members that the SDK proxy (008) calls. From Init
+// README): an in-memory tracker with only the members that the SDK proxy (Tobii.ISConfig.TecSDKProxy) calls. From Init
 // to Close the tracker follows the tracker file (../TrackerFile.cs). Calibration succeeds while
 // it is connected and marks the user profile calibrated; the client settings and the user
 // profile are kept in memory.

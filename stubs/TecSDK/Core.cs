@@ -1,5 +1,5 @@
 // Stand-in for the event argument and contract types of the older eye tracking SDK (see the
-// README): only the members that the SDK proxy (008) uses.
+// README): only the members that the SDK proxy (Tobii.ISConfig.TecSDKProxy) uses.
 using System;
 
 namespace Tobii.TecSDK.Core.Utilities

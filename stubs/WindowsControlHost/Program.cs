@@ -1,5 +1,5 @@
 // Stand-in for the start of the Windows Control engine (see the README): the host's part in
-// creating and driving the mouse cursor of 002, no more. It also holds the host's
+// creating and driving the mouse cursor of Tobii.TecSDK.WindowsControl, no more. It also holds the host's
 // /transparent.cur resource, with which the cursor hides itself.
 //
 //   MouseCursorHost <x> <y> click|doubleclick|press
